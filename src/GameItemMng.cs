@@ -680,7 +680,7 @@ public class GameItemMng : MonoBehaviour {
     }
 
     /// <summary>
-    /// True when the width x width square whose bottom-left is startGrid is all e_road. resGridList
+    /// True when the width x width square whose bottom-left is startGrid is all e_None. resGridList
     /// then holds the bottom row first and then each column above it.
     /// </summary>
     private bool isSquareGenAble(GameGrid startGrid, int width, ref List<GameGrid> resGridList)
@@ -707,7 +707,7 @@ public class GameItemMng : MonoBehaviour {
         List<GameGrid> gridList1 = new List<GameGrid>();
         // Walks right until it has width road grids. It stops at a non-road grid or at the map
         // edge.
-        while (gridType == GameDeclare.EGridType.e_road && currGrid != null && width2 > 0)
+        while (gridType == GameDeclare.EGridType.e_None && currGrid != null && width2 > 0)
         {
             gridList1.Add(currGrid);
             resGridList.Add(currGrid);
@@ -734,7 +734,7 @@ public class GameItemMng : MonoBehaviour {
             currGrid = currGrid2;
             // From each grid in the bottom row, this walks up width grids. The bottom grid itself
             // is not counted again.
-            while (gridType == GameDeclare.EGridType.e_road && currGrid != null && width3 > 0)
+            while (gridType == GameDeclare.EGridType.e_None && currGrid != null && width3 > 0)
             {
                 if (currGrid != currGrid2)
                 {

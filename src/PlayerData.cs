@@ -288,7 +288,7 @@ public class PlayerData : MonoBehaviour
 	/// </summary>
 	public void reduceShopRemainCount(int count)
 	{
-		int @int = PlayerPrefs.GetInt(m_shopRemainCountPath);
+		int @int = getShopRemainCount();
 		PlayerPrefs.SetInt(m_shopRemainCountPath, @int - count);
 	}
 

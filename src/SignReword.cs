@@ -60,7 +60,7 @@ public class SignReword : MonoBehaviour
         if (m_dayCount == 7)
         {
             // Day 7 gives random coins plus random chips. If no chip type remains (chip type >=
-            // e_total), the chips become 20 coins.
+            // e_allGet), the chips become 20 coins.
             m_data.Add(getRandomCoinData());
             SignRewordData data = getRandomHeadChipData();
             if (data == null)
@@ -130,7 +130,7 @@ public class SignReword : MonoBehaviour
     private SignRewordData getRandomHeadChipData()
     {
         GameDeclare.EHeadChipType chipType = PlayerData.Instance.getCurrentSignChipType();
-        if (chipType >= GameDeclare.EHeadChipType.e_total)
+        if (chipType >= GameDeclare.EHeadChipType.e_allGet)
         {
             return null;
         }
@@ -156,7 +156,7 @@ public class SignReword : MonoBehaviour
     private SignRewordData getNextHeadChip()
     {
         GameDeclare.EHeadChipType chipType = PlayerData.Instance.getCurrentSignChipType();
-        if (chipType >= GameDeclare.EHeadChipType.e_total)
+        if (chipType >= GameDeclare.EHeadChipType.e_allGet)
         {
             return null;
         }

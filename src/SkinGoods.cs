@@ -177,10 +177,9 @@ public class SkinGoods : ShopGoodsBase
                     else
                     {
                         m_buyFailAct();
+                        return;
                     }
-                    // Returns in both branches, so neither setCurrentHeadID nor the selection
-                    // callback runs for chip unlocks.
-                    return;
+                    break;
                 case GameDeclare.EGoodsState.e_owned:
                     m_goodsState = GameDeclare.EGoodsState.e_used;
                     m_unSelectStateObj.SetActive(false);

@@ -233,6 +233,21 @@ namespace GameDeclare
         e_sheep = 6,
     }
     /// <summary>
+    /// 方块生成概率的类型，AllCfgGen 用 (int)BTn - 1 作为概率下标
+    /// </summary>
+    public enum EBlockType
+    {
+        BT2 = 1,
+        BT4 = 2,
+        BT8 = 3,
+        BT16 = 4,
+        BT32 = 5,
+        BT64 = 6,
+        BT128 = 7,
+        BT256 = 8,
+    }
+
+    /// <summary>
     /// 蛇身方块等级
     /// </summary>
     public enum EBlockGrade

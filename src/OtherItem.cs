@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the pickups; GameItemMng.clearAllOtherItem finds them by this type.
+/// </summary>
+public class OtherItem : ItemBase
+{
+}
