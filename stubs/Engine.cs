@@ -492,6 +492,7 @@ namespace UnityEngine
             return root;
         }
 
+        /// <summary>Every live object, prefabs included (they are never active in the scene).</summary>
         public static IEnumerable<GameObject> Objects { get { return Engine.sceneObjects(); } }
 
         /// <summary>One frame: Start, FixedUpdate, triggers, Update, animators, LateUpdate, destroys.</summary>
