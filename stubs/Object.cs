@@ -78,11 +78,6 @@ namespace UnityEngine
             Engine.queueDestroy(obj);
         }
 
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.queueDestroy(obj);
-        }
-
         public static void DestroyImmediate(Object obj)
         {
             Engine.destroyNow(obj);
