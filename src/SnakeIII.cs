@@ -649,8 +649,7 @@ public class SnakeIII : MonoBehaviour
                 AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_2048);
                 if (i == m_snakeSegMList.Count - 1)
                 {
-                    m_snakeSegMList.RemoveAt(i);
-                    m_snakeValueList.RemoveAt(i);
+                    changeToNoneType(i, 1);
                 }
                 else
                 {

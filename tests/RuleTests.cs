@@ -117,8 +117,10 @@ public class RuleTests
         Assert.Equal((2 + 2 + 2 + 8).ToString(), Harness.TextOf("Score"));
     }
 
-    [Fact]
-    public void Merge2048_CapsAndExplodesAfterOneSecond()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void Merge2048_CapsAndExplodesAfterOneSecond_InTheMiddleOrAtTheTail(bool tapToTail)
     {
         Harness.QuietRound();
         SnakeIII.Instance.becomeInvincible();
@@ -131,10 +133,26 @@ public class RuleTests
         SnakeIII.Instance.setIsMovable(false);
         Harness.StepUntil(() => Harness.Snake().StartsWith("H,2048"), 3.5f);
         Harness.StepUntil(() => Harness.Snake() == "H,2048,4,2,1", 1f);
+        if (tapToTail)
+        {
+            // The gap closes just before the bomb fires, too late for a two-frame tap: the tap's own call.
+            Harness.StepUntil(() => !Harness.Field<bool>(SnakeIII.Instance, "m_isStartTail"), 0.5f);
+            SnakeIII.Instance.changeItemValueFormHeadToEnd();
+            Assert.Equal("H,4,2,1,2048", Harness.Snake());
+        }
         Assert.DoesNotContain("e_2048", Host.PlayedClips);
         Harness.StepUntil(() => Harness.Snake() == "H,4,2,1", 1.5f);
         Assert.Contains("e_2048", Host.PlayedClips);
         Assert.Equal((6 * 128 + 2048).ToString(), Harness.TextOf("Score"));
+        Host.Step(Shell.FrameSec);
+        for (int x = 0; x < GameMap.Instance.att_wc; x++)
+        {
+            for (int y = 0; y < GameMap.Instance.att_hc; y++)
+            {
+                Assert.NotEqual(EGridType.e_BodyNone, Harness.Grid(x, y).getGridType());
+            }
+        }
+        Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<SnakeEffectBody>().Length);
     }
 
     [Fact]
