@@ -61,6 +61,8 @@ public class GameOverUIPanel : MonoBehaviour
         GameGlobal.satt_islastContinueGame = true;
         UIManager.Instance.closeGameOverUI();
         SnakeIII.Instance.cleanAllSegment();
+        GameItemMng.Instance.clearAllBlock();
+        GameItemMng.Instance.clearAllOtherItem();
         PlayGameUI.Instance.cleanBoard();
         SnakeIII.Instance.initSnake();
         SnakeIII.Instance.startGame();

@@ -181,10 +181,20 @@ public class JobTests
         Assert.Equal("2", Harness.TextOf("EarnedCoins"));
         Assert.Equal(2, PlayerData.Instance.getPlayerCoin());
 
+        Block onStart = Harness.PlaceBlock(EBlockGrade.e_L8, 8, 5);
         shell.run("click Continue");
         Assert.Equal(EGameState.e_gaming, GameGlobal.GetCurrentGameState());
         Assert.Equal("H,4,2,1", Harness.Snake());
         Assert.Equal("2", Harness.TextOf("Score"));
+        for (int i = 0; i < 4; i++)
+        {
+            Harness.NextStep();
+        }
+        Assert.True(onStart == null);
+        foreach (GameGrid grid in GameMap.Instance.getAllGrids())
+        {
+            Assert.True(grid.getItemList().Count == 0 || grid.getGridType() == EGridType.e_UseToItem);
+        }
         Harness.StepUntil(() => GameGlobal.GetCurrentGameState() == EGameState.e_gameOver, 5f);
         Assert.Equal(2, PlayerData.Instance.getPlayerCoin());
         Assert.StartsWith("no active", shell.run("click Continue"));
