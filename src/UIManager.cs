@@ -132,6 +132,7 @@ public class UIManager : MonoBehaviour
     {
         // The play panel is activated before initGameUI and before the main panel is hidden.
         m_gamePlayUIPanel.SetActive(true);
+		GameGlobal.SetSysLan (PlayerData.Instance.getLanType ());
         m_mainUIPanel.SetActive(false);
         AudioMng.Instance.playClipLoopMain(EAudioClip.e_ig_playGame);
         m_gamePlayUIPanel.GetComponent<PlayGameUI>().initGameUI();

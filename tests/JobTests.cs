@@ -274,11 +274,15 @@ public class JobTests
     [Fact]
     public void Settings_SoundOffStaysOffNextLaunch_LanguageSwitchFlipsAndIsSaved()
     {
-        Shell shell = Harness.Launch();
-        shell.Run("click SignClose", "click Settings", "click Sound");
+        Shell shell = Harness.StartRound();
+        Assert.Equal("Score", Harness.TextOf("ScoreLabel"));
+        Harness.StepUntil(() => GameGlobal.GetCurrentGameState() == EGameState.e_gameOver, 10f);
+        shell.Run("click Back", "wait 1", "click Settings", "click Sound");
         Assert.Contains("music: none", shell.run("show"));
         shell.run("click Language");
         Assert.Equal("合并相同的数字", Harness.TextOf("Menu"));
+        shell.Run("click SettingClose", "click Endless", "wait 0.6");
+        Assert.Equal("分数", Harness.TextOf("ScoreLabel"));
 
         shell = Harness.Relaunch();
         Assert.Contains("music: none", shell.run("show"));
