@@ -168,8 +168,10 @@ public class Shell
         StringBuilder sb = new StringBuilder();
         sb.Append("game: ").Append(GameGlobal.GetGameModle()).Append(", ").Append(GameGlobal.GetCurrentGameState()).Append('\n');
         Dictionary<string, string> drawn = new Dictionary<string, string>();
+        int flashingBody = 0;
         foreach (SnakeEffectBody body in UnityEngine.Object.FindObjectsOfType<SnakeEffectBody>())
         {
+            flashingBody += body.m_animator.GetBool("IsWudi") ? 1 : 0;
             if (body.m_spriteRender.enabled)
             {
                 drawn[Math.Round(body.transform.position.x) + "," + Math.Round(body.transform.position.y)] = body.m_spriteRender.sprite.name;
@@ -196,6 +198,15 @@ public class Shell
         if (flashing > 0)
         {
             sb.Append("flashing cells: ").Append(flashing).Append('\n');
+        }
+        if (flashingBody > 0)
+        {
+            sb.Append("flashing body: ").Append(flashingBody).Append('\n');
+        }
+        CECoolShow cool = PlayGameUI.Instance.m_coolShow;
+        if (cool.isActiveAndEnabled)
+        {
+            sb.Append("cool: ").Append(cool.m_showImg.sprite.name).Append('\n');
         }
         return sb.ToString();
     }
