@@ -145,12 +145,9 @@ public class RuleTests
         Assert.Contains("e_2048", Host.PlayedClips);
         Assert.Equal((6 * 128 + 2048).ToString(), Harness.TextOf("Score"));
         Host.Step(Shell.FrameSec);
-        for (int x = 0; x < GameMap.Instance.att_wc; x++)
+        foreach (GameGrid grid in GameMap.Instance.getAllGrids())
         {
-            for (int y = 0; y < GameMap.Instance.att_hc; y++)
-            {
-                Assert.NotEqual(EGridType.e_BodyNone, Harness.Grid(x, y).getGridType());
-            }
+            Assert.NotEqual(EGridType.e_BodyNone, grid.getGridType());
         }
         Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<SnakeEffectBody>().Length);
     }
