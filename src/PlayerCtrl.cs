@@ -119,7 +119,6 @@ public class PlayerCtrl : MonoBehaviour
 			else if (touch.phase == TouchPhase.Stationary)
 			{
 				m_ctrlDir = GameDeclare.ECtrlDir.e_none;
-				m_oldMousePos = touch.position;
 			}
 			else
 			{

@@ -234,7 +234,11 @@ public class SnakeIII : MonoBehaviour
                     return;
                 }
                 refreshSnake();
-                checkEliminate();
+                // While gaps close, Update checks for runs once they are gone.
+                if (!m_isStartTail)
+                {
+                    checkEliminate();
+                }
             }
             else
             {
@@ -646,6 +650,7 @@ public class SnakeIII : MonoBehaviour
                 //创建炸弹特效
                 m_snakeSegMList[i].creatBomb(m_bombPrefab);
                 m_snakeSegMList[i].setSnakeValue(GameDeclare.EGridType.e_BodyNone);
+                m_snakeValueList[i] = GameDeclare.EGridType.e_BodyNone;
                 AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_2048);
                 if (i == m_snakeSegMList.Count - 1)
                 {

@@ -359,7 +359,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Touch_AtMost12pxIsTap_ElseTheAxisWithin45Degrees_OtherFingersIgnored()
+    public void Touch_AtMost12pxIsTap_ElseTheAxisWithin45Degrees_AlsoAfterARest_OtherFingersIgnored()
     {
         Harness.Launch();
         System.Collections.Generic.List<ECtrlDir> moves = new System.Collections.Generic.List<ECtrlDir>();
@@ -373,15 +373,24 @@ public class JobTests
         touch(new Vector2(20, -25));
         touch(new Vector2(50, 50));
         touch(new Vector2(0, 40), 1);
-        Assert.Equal(new[] { ECtrlDir.e_right, ECtrlDir.e_left, ECtrlDir.e_down, ECtrlDir.e_none }, moves);
+        touch(new Vector2(0, 40), 0, true);
+        Assert.Equal(new[] { ECtrlDir.e_right, ECtrlDir.e_left, ECtrlDir.e_down, ECtrlDir.e_none, ECtrlDir.e_up }, moves);
         Assert.Equal(1, taps);
     }
 
-    private static void touch(Vector2 by, int finger = 0)
+    /// <summary>With holdStill the finger moves, then rests a frame before it lifts.</summary>
+    private static void touch(Vector2 by, int finger = 0, bool holdStill = false)
     {
         Vector2 from = new Vector2(300, 300);
         Host.Touch(TouchPhase.Began, from, finger);
         Host.Step(Shell.FrameSec);
+        if (holdStill)
+        {
+            Host.Touch(TouchPhase.Moved, from + by, finger);
+            Host.Step(Shell.FrameSec);
+            Host.Touch(TouchPhase.Stationary, from + by, finger);
+            Host.Step(Shell.FrameSec);
+        }
         Host.Touch(TouchPhase.Ended, from + by, finger);
         Host.Step(Shell.FrameSec);
     }

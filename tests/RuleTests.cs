@@ -117,33 +117,68 @@ public class RuleTests
         Assert.Equal((2 + 2 + 2 + 8).ToString(), Harness.TextOf("Score"));
     }
 
+    [Fact]
+    public void EatingWhileGapsClose_MatchesNoGaps_RunsAreCheckedOnceTheGapsAreGone()
+    {
+        Harness.QuietRound();
+        GameGrid head = Harness.HeadGrid();
+        for (int i = 1; i <= 6; i++)
+        {
+            Harness.PlaceBlock(EBlockGrade.e_L2, head.getIndexPos_x() + i, head.getIndexPos_y());
+        }
+        Harness.StepUntil(() => Harness.Snake() == "H,2,2,2,2,2,2,4,2,1");
+        SnakeIII.Instance.setIsMovable(false);
+        Harness.StepUntil(() => Harness.Snake() == "H,32,_,_,_,_,_,4,2,1", 3f);
+        head = Harness.HeadGrid();
+        Harness.PlaceBlock(EBlockGrade.e_L1, head.getIndexPos_x() + 1, head.getIndexPos_y());
+        SnakeIII.Instance.setIsMovable(true);
+        Harness.NextStep();
+        SnakeIII.Instance.setIsMovable(false);
+        Assert.StartsWith("H,1,32,_,_,_,", Harness.Snake());
+        Assert.False(MatchMng.Instance.getIsMatching());
+        Harness.StepUntil(() => Harness.Snake() == "H,1,32,4,2,1", 1f);
+    }
+
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void Merge2048_CapsAndExplodesAfterOneSecond_InTheMiddleOrAtTheTail(bool tapToTail)
+    [InlineData(6, false)]
+    [InlineData(6, true)]
+    [InlineData(8, false)]
+    public void Merge2048_CapsAndExplodesAfterOneSecond_InTheMiddleOrAtTheTail_AlsoWhenTheSnakeStepsBeforeItsGapCloses(int blocks, bool tapToTail)
     {
         Harness.QuietRound();
         SnakeIII.Instance.becomeInvincible();
         GameGrid head = Harness.HeadGrid();
-        for (int i = 1; i <= 6; i++)
+        for (int i = 1; i <= blocks; i++)
         {
             Harness.PlaceBlock(EBlockGrade.e_L128, head.getIndexPos_x() + i, head.getIndexPos_y());
         }
-        Harness.StepUntil(() => Harness.Snake() == "H,128,128,128,128,128,128,4,2,1");
+        Harness.StepUntil(() => Harness.Snake() == "H," + string.Join(",", Enumerable.Repeat("128", blocks)) + ",4,2,1");
         SnakeIII.Instance.setIsMovable(false);
         Harness.StepUntil(() => Harness.Snake().StartsWith("H,2048"), 3.5f);
-        Harness.StepUntil(() => Harness.Snake() == "H,2048,4,2,1", 1f);
-        if (tapToTail)
+        if (blocks > 6)
         {
-            // The gap closes just before the bomb fires, too late for a two-frame tap: the tap's own call.
-            Harness.StepUntil(() => !Harness.Field<bool>(SnakeIII.Instance, "m_isStartTail"), 0.5f);
-            SnakeIII.Instance.changeItemValueFormHeadToEnd();
-            Assert.Equal("H,4,2,1,2048", Harness.Snake());
+            // The bomb fires while gaps are still closing, and the snake steps before they are gone.
+            Harness.StepUntil(() => Harness.Snake() == "H,2048,_,_,4,2,1", 1f);
+            SnakeIII.Instance.setIsMovable(true);
+            Harness.StepUntil(() => Harness.Snake().StartsWith("H,_,_"), 0.3f);
+            Harness.NextStep();
+            SnakeIII.Instance.setIsMovable(false);
         }
-        Assert.DoesNotContain("e_2048", Host.PlayedClips);
+        else
+        {
+            Harness.StepUntil(() => Harness.Snake() == "H,2048,4,2,1", 1f);
+            if (tapToTail)
+            {
+                // The gap closes just before the bomb fires, too late for a two-frame tap: the tap's own call.
+                Harness.StepUntil(() => !Harness.Field<bool>(SnakeIII.Instance, "m_isStartTail"), 0.5f);
+                SnakeIII.Instance.changeItemValueFormHeadToEnd();
+                Assert.Equal("H,4,2,1,2048", Harness.Snake());
+            }
+            Assert.DoesNotContain("e_2048", Host.PlayedClips);
+        }
         Harness.StepUntil(() => Harness.Snake() == "H,4,2,1", 1.5f);
         Assert.Contains("e_2048", Host.PlayedClips);
-        Assert.Equal((6 * 128 + 2048).ToString(), Harness.TextOf("Score"));
+        Assert.Equal((blocks * 128 + (256 << (blocks - 3))).ToString(), Harness.TextOf("Score"));
         Host.Step(Shell.FrameSec);
         foreach (GameGrid grid in GameMap.Instance.getAllGrids())
         {
