@@ -446,7 +446,7 @@ public class GameItemMng : MonoBehaviour {
             m_otherItemTypePoolList.Add(GameDeclare.EItemType.e_none);
         }
 
-        if (!AllCfgGen.Instance.m_endlessItemGenCfg.validate())
+        if (!(GameGlobal.GetGameModle() == GameDeclare.EGameModle.e_endless ? AllCfgGen.Instance.m_endlessItemGenCfg : AllCfgGen.Instance.m_timeItemGenCfg).validate())
         {
             Debug.LogError("AllCfgGen.Instance.m_otherItemGenCfg.validate() -- failed");
             return;

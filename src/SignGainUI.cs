@@ -37,6 +37,11 @@ public class SignGainUI : MonoBehaviour
         string str_ch = string.Format("第{0}天获得", day);
         m_title.setText(new List<string>() { str, str_ch });
 
+        // Rows of an earlier opening go before this day's rows are added.
+        for (int i = 0; i < m_gainParent.transform.childCount; i++)
+        {
+            Destroy(m_gainParent.transform.GetChild(i).gameObject);
+        }
         for (int i = 0; i < data.Count; i++)
         {
             // The reward is applied while each row is built, so every call of this method grants

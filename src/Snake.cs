@@ -36,6 +36,10 @@ public class Snake : MonoBehaviour
     /// </summary>
     private GameDeclare.ECtrlDir m_dir = GameDeclare.ECtrlDir.e_right;
     /// <summary>
+    /// The direction of the last step taken, which a turn may not reverse.
+    /// </summary>
+    private GameDeclare.ECtrlDir m_moveDir = GameDeclare.ECtrlDir.e_right;
+    /// <summary>
     /// 之前蛇头表现
     /// </summary>
     private List<GameGrid> m_snakeBeforeGridList = new List<GameGrid>();
@@ -62,23 +66,23 @@ public class Snake : MonoBehaviour
         // This runs before the reversal check, so even a rejected reversal starts movement.
         startGame();
 
-        // Turning straight back is ignored, and the current direction is kept.
+        // Turning straight back from the last step is ignored, and the current direction is kept.
         switch (dir)
         {
             case GameDeclare.ECtrlDir.e_up:
-                if (m_dir == GameDeclare.ECtrlDir.e_down)
+                if (m_moveDir == GameDeclare.ECtrlDir.e_down)
                     return;
                 break;
             case GameDeclare.ECtrlDir.e_down:
-                if (m_dir == GameDeclare.ECtrlDir.e_up)
+                if (m_moveDir == GameDeclare.ECtrlDir.e_up)
                     return;
                 break;
             case GameDeclare.ECtrlDir.e_left:
-                if (m_dir == GameDeclare.ECtrlDir.e_right)
+                if (m_moveDir == GameDeclare.ECtrlDir.e_right)
                     return;
                 break;
             case GameDeclare.ECtrlDir.e_right:
-                if (m_dir == GameDeclare.ECtrlDir.e_left)
+                if (m_moveDir == GameDeclare.ECtrlDir.e_left)
                     return;
                 break;
         }
@@ -117,8 +121,8 @@ public class Snake : MonoBehaviour
         }
 
         var value = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
-        m_snakeValueList.Insert(m_snakeValueList.Count - 1, value);
-        m_snakeValueList.RemoveAt(0);
+        m_snakeValueList.Insert(m_snakeValueList.Count, value);
+        m_snakeValueList.RemoveAt(AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex);
         refreshSnake();
     }
 
@@ -160,6 +164,7 @@ public class Snake : MonoBehaviour
                 return;
             }
             m_snakeList.Insert(0, moveGrid);
+            m_moveDir = m_dir;
             if (moveGrid.getGridType() == GameDeclare.EGridType.e_UseToItem)
             {
                 bool isSuc = getItemFunc(moveGrid);
@@ -219,13 +224,17 @@ public class Snake : MonoBehaviour
 
         var tempGrid = grid.getRoundGrid((GameDeclare.EGridRound)m_dir);
 
-        // Marks up to m_beforeHeadCount cells ahead, stopping at the map edge or an item cell.
+        // Marks the empty cells among up to m_beforeHeadCount cells ahead, stopping at the map edge
+        // or an item cell.
         if (tempGrid != null && tempGrid.getGridType() != GameDeclare.EGridType.e_UseToItem)
         {
             for (int i = 0; i < AllCfgGen.Instance.m_snakeCfg.m_beforeHeadCount; i++)
             {
-                m_snakeBeforeGridList.Add(tempGrid);
-                tempGrid.setGridType(GameDeclare.EGridType.e_BeforeHead, GameDeclare.ECtrlDir.e_none);
+                if (tempGrid.getGridType() == GameDeclare.EGridType.e_None)
+                {
+                    m_snakeBeforeGridList.Add(tempGrid);
+                    tempGrid.setGridType(GameDeclare.EGridType.e_BeforeHead, GameDeclare.ECtrlDir.e_none);
+                }
                 var tempGrid2 = tempGrid.getRoundGrid((GameDeclare.EGridRound)m_dir);
                 if (tempGrid2 == null || tempGrid2.getGridType() == GameDeclare.EGridType.e_UseToItem)
                 {
@@ -344,7 +353,7 @@ public class Snake : MonoBehaviour
             {
                 if (sameValueIdList.Count >= 3)
                 {
-                    EliminateMng.Instance.creatEliminateObj(m_snakeValueList[i], new List<int>(sameValueIdList));
+                    EliminateMng.Instance.creatEliminateObj(prevType, new List<int>(sameValueIdList));
                 }
                 if (sameValueIdList.Count > 0)
                 {

@@ -206,7 +206,11 @@ public class SnakeI : MonoBehaviour
                 {
                     refreshSnake();
                 }
-                checkEliminate();
+                // While gaps close, Update checks for runs once they are gone.
+                if (!m_isStartTail)
+                {
+                    checkEliminate();
+                }
             }
             else
             {
@@ -558,11 +562,11 @@ public class SnakeI : MonoBehaviour
             {
                 m_snakeSegMList[i].creatBomb(m_bombPrefab);
                 m_snakeSegMList[i].setSnakeValue(GameDeclare.EGridType.e_BodyNone, GameDeclare.ECtrlDir.e_none);
+                m_snakeValueList[i] = GameDeclare.EGridType.e_BodyNone;
                 AudioMng.Instance.playClipOnceEffect(GameDeclare.EAudioClip.e_2048);
                 if (i == m_snakeSegMList.Count - 1)
                 {
-                    m_snakeSegMList.RemoveAt(i);
-                    m_snakeValueList.RemoveAt(i);
+                    changeToNoneType(i, 1);
                 }
                 else
                 {
@@ -663,7 +667,7 @@ public class SnakeI : MonoBehaviour
             {
                 if (tRecordList.Count >= 3)
                 {
-                    EliminateMng.Instance.creatEliminateObj(m_snakeValueList[i], new List<int>(tRecordList));                    
+                    EliminateMng.Instance.creatEliminateObj(tCheckType, new List<int>(tRecordList));                    
                 }
                 if(tRecordList.Count > 0)
                 {

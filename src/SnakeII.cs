@@ -236,7 +236,11 @@ public class SnakeII : MonoBehaviour
                     return;
                 }
                 refreshSnake();
-                checkEliminate();
+                // While gaps close, Update checks for runs once they are gone.
+                if (!m_isStartTail)
+                {
+                    checkEliminate();
+                }
             }
             else
             {
@@ -716,13 +720,13 @@ public class SnakeII : MonoBehaviour
             {
                 m_snakeSegMList[i].creatBomb(m_bombPrefab);
                 m_snakeSegMList[i].setSnakeValue(EGridType.e_BodyNone, ECtrlDir.e_none);
+                m_snakeValueList[i] = EGridType.e_BodyNone;
                 // Handles only the first 2048 segment per call. A tail segment is removed
                 // outright, and any other leaves a gap to be closed.
                 AudioMng.Instance.playClipOnceEffect(EAudioClip.e_2048);
                 if (i == m_snakeSegMList.Count - 1)
                 {
-                    m_snakeSegMList.RemoveAt(i);
-                    m_snakeValueList.RemoveAt(i);
+                    changeToNoneType(i, 1);
                 }
                 else
                 {

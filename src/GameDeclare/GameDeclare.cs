@@ -46,7 +46,7 @@ namespace GameDeclare {
     public class SquareDisc
     {
         //其他的可以不管，只有他是有用的
-        public Vector2Int m_leftDownConerPos = Vector2Int.zero; //左下角的位置
+        public Vector2Int m_leftDownConerPos = new Vector2Int(); //左下角的位置
         public int m_width = 1; //圆盘的宽。默认是1*1的平面
     }
 
