@@ -446,12 +446,6 @@ public class GameItemMng : MonoBehaviour {
             m_otherItemTypePoolList.Add(GameDeclare.EItemType.e_none);
         }
 
-        if (!(GameGlobal.GetGameModle() == GameDeclare.EGameModle.e_endless ? AllCfgGen.Instance.m_endlessItemGenCfg : AllCfgGen.Instance.m_timeItemGenCfg).validate())
-        {
-            Debug.LogError("AllCfgGen.Instance.m_otherItemGenCfg.validate() -- failed");
-            return;
-        }
-
         GameDeclare.OtherItemGenRate currItemGenRate = null;
         if (GameGlobal.GetGameModle() == GameDeclare.EGameModle.e_endless)
         {
@@ -460,6 +454,12 @@ public class GameItemMng : MonoBehaviour {
         else
         {
             currItemGenRate = AllCfgGen.Instance.m_timeItemGenCfg;
+        }
+
+        if (!currItemGenRate.validate())
+        {
+            Debug.LogError("AllCfgGen.Instance.m_otherItemGenCfg.validate() -- failed");
+            return;
         }
 
         foreach (var element in currItemGenRate.m_rateDict)
