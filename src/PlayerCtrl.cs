@@ -48,24 +48,24 @@ public class PlayerCtrl : MonoBehaviour
 				m_dragVec.Normalize();
 				// cos 45°, about 0.707: a normalised vector counts for an axis only when it lies
 				// within 45° of it, and at an exact diagonal no axis passes.
-				float num = Mathf.Cos(Mathf.PI / 4f);
-				float num2 = Vector3.Dot(m_dragVec, new Vector3(0f, 1f, 0f));
-				if (num2 > num)
+				float cos45 = Mathf.Cos(Mathf.PI / 4f);
+				float upDot = Vector3.Dot(m_dragVec, Vector3.up);
+				if (upDot > cos45)
 				{
 					m_ctrlDir = GameDeclare.ECtrlDir.e_up;
 				}
-				float num3 = Vector3.Dot(m_dragVec, new Vector3(0f, -1f, 0f));
-				if (num3 > num)
+				float downDot = Vector3.Dot(m_dragVec, -Vector3.up);
+				if (downDot > cos45)
 				{
 					m_ctrlDir = GameDeclare.ECtrlDir.e_down;
 				}
-				float num4 = Vector3.Dot(m_dragVec, new Vector3(-1f, 0f, 0f));
-				if (num4 > num)
+				float leftDot = Vector3.Dot(m_dragVec, -Vector3.right);
+				if (leftDot > cos45)
 				{
 					m_ctrlDir = GameDeclare.ECtrlDir.e_left;
 				}
-				float num5 = Vector3.Dot(m_dragVec, new Vector3(1f, 0f, 0f));
-				if (num5 > num)
+				float rightDot = Vector3.Dot(m_dragVec, Vector3.right);
+				if (rightDot > cos45)
 				{
 					m_ctrlDir = GameDeclare.ECtrlDir.e_right;
 				}
@@ -159,27 +159,27 @@ public class PlayerCtrl : MonoBehaviour
 	public static GameDeclare.ECtrlDir GetDirFromVec(Vector3 vec)
 	{
 		GameDeclare.ECtrlDir result = GameDeclare.ECtrlDir.e_none;
-		float num = Mathf.Cos(Mathf.PI / 4f);
-		float num2 = Vector3.Dot(vec, new Vector3(0f, 1f, 0f));
-		if (num2 > num)
+		float cos45 = Mathf.Cos(Mathf.PI / 4f);
+		float upDot = Vector3.Dot(vec, Vector3.up);
+		if (upDot > cos45)
 		{
 			result = GameDeclare.ECtrlDir.e_up;
 			Debug.Log("touch_up");
 		}
-		float num3 = Vector3.Dot(vec, new Vector3(0f, -1f, 0f));
-		if (num3 > num)
+		float downDot = Vector3.Dot(vec, -Vector3.up);
+		if (downDot > cos45)
 		{
 			result = GameDeclare.ECtrlDir.e_down;
 			Debug.Log("touch_down");
 		}
-		float num4 = Vector3.Dot(vec, new Vector3(-1f, 0f, 0f));
-		if (num4 > num)
+		float leftDot = Vector3.Dot(vec, -Vector3.right);
+		if (leftDot > cos45)
 		{
 			result = GameDeclare.ECtrlDir.e_left;
 			Debug.Log("touch_left");
 		}
-		float num5 = Vector3.Dot(vec, new Vector3(1f, 0f, 0f));
-		if (num5 > num)
+		float rightDot = Vector3.Dot(vec, Vector3.right);
+		if (rightDot > cos45)
 		{
 			result = GameDeclare.ECtrlDir.e_right;
 			Debug.Log("touch_right");
