@@ -48,8 +48,8 @@ public class PlayerData : MonoBehaviour
 	{
 		if (GameGlobal.GetGameModle() == GameDeclare.EGameModle.e_endless)
 		{
-			int @int = PlayerPrefs.GetInt(m_scorePath);
-			if (newScore > @int)
+			int bestScore = PlayerPrefs.GetInt(m_scorePath);
+			if (newScore > bestScore)
 			{
 				PlayerPrefs.SetInt(m_scorePath, newScore);
 				PlayerPrefs.Save();
@@ -57,8 +57,8 @@ public class PlayerData : MonoBehaviour
 		}
 		else
 		{
-			int int2 = PlayerPrefs.GetInt(m_timeScorePath);
-			if (newScore > int2)
+			int bestTimeScore = PlayerPrefs.GetInt(m_timeScorePath);
+			if (newScore > bestTimeScore)
 			{
 				PlayerPrefs.SetInt(m_timeScorePath, newScore);
 				PlayerPrefs.Save();
@@ -127,13 +127,13 @@ public class PlayerData : MonoBehaviour
 
 	public int getCurrentHeadID()
 	{
-		int num = PlayerPrefs.GetInt(m_currentHeadPath, -1);
-		if (num < 0)
+		int headID = PlayerPrefs.GetInt(m_currentHeadPath, -1);
+		if (headID < 0)
 		{
-			num = 1;
-			setCurrentHeadID(num);
+			headID = 1;
+			setCurrentHeadID(headID);
 		}
-		return num;
+		return headID;
 	}
 
 	public void setCurrentHeadID(int id)
@@ -144,13 +144,13 @@ public class PlayerData : MonoBehaviour
 
 	public int getCurrentThemeID()
 	{
-		int num = PlayerPrefs.GetInt(m_currentThemePath, -1);
-		if (num < 0)
+		int themeID = PlayerPrefs.GetInt(m_currentThemePath, -1);
+		if (themeID < 0)
 		{
-			num = 2;
-			setCurrentThemeID(num);
+			themeID = 2;
+			setCurrentThemeID(themeID);
 		}
-		return num;
+		return themeID;
 	}
 
 	public void setCurrentThemeID(int id)
@@ -200,13 +200,13 @@ public class PlayerData : MonoBehaviour
 
 	public int getPlayCounts()
 	{
-		int num = PlayerPrefs.GetInt(m_playGameCountPath, -1);
-		if (num < 0)
+		int count = PlayerPrefs.GetInt(m_playGameCountPath, -1);
+		if (count < 0)
 		{
-			num = 0;
-			setPlayCounts(num);
+			count = 0;
+			setPlayCounts(count);
 		}
-		return num;
+		return count;
 	}
 
 	public void setPlayCounts(int count)
@@ -217,13 +217,13 @@ public class PlayerData : MonoBehaviour
 
 	public int getFailedCount()
 	{
-		int num = PlayerPrefs.GetInt(m_failedDataPath, -1);
-		if (num < 0)
+		int count = PlayerPrefs.GetInt(m_failedDataPath, -1);
+		if (count < 0)
 		{
-			num = 0;
-			setFailedCounts(num);
+			count = 0;
+			setFailedCounts(count);
 		}
-		return num;
+		return count;
 	}
 
 	public void setFailedCounts(int count)
@@ -269,13 +269,13 @@ public class PlayerData : MonoBehaviour
 	public int getShopRemainCount()
 	{
 		// A missing count returns the config allowance and writes it to prefs.
-		int num = PlayerPrefs.GetInt(m_shopRemainCountPath, -1);
-		if (num < 0)
+		int remainCount = PlayerPrefs.GetInt(m_shopRemainCountPath, -1);
+		if (remainCount < 0)
 		{
-			num = AllCfgGen.Instance.m_adCfg.m_watchADCounts;
+			remainCount = AllCfgGen.Instance.m_adCfg.m_watchADCounts;
 			resetShopRemainCount();
 		}
-		return num;
+		return remainCount;
 	}
 
 	public void resetShopRemainCount()
@@ -288,8 +288,8 @@ public class PlayerData : MonoBehaviour
 	/// </summary>
 	public void reduceShopRemainCount(int count)
 	{
-		int @int = getShopRemainCount();
-		PlayerPrefs.SetInt(m_shopRemainCountPath, @int - count);
+		int remainCount = getShopRemainCount();
+		PlayerPrefs.SetInt(m_shopRemainCountPath, remainCount - count);
 	}
 
 	/// <summary>
@@ -318,13 +318,13 @@ public class PlayerData : MonoBehaviour
 
 	public int getSignContinuousCount()
 	{
-		int num = PlayerPrefs.GetInt(m_continuousSignCountPath, -1);
-		if (num < 0)
+		int count = PlayerPrefs.GetInt(m_continuousSignCountPath, -1);
+		if (count < 0)
 		{
 			PlayerPrefs.SetInt(m_continuousSignCountPath, 0);
 			return 0;
 		}
-		return num;
+		return count;
 	}
 
 	public void setContinuousSignCount(int count)
@@ -350,13 +350,13 @@ public class PlayerData : MonoBehaviour
 
 	public GameDeclare.EHeadChipType getCurrentSignChipType()
 	{
-		int num = PlayerPrefs.GetInt(m_signCurrentChip, -1);
-		if (num < 0)
+		int chipType = PlayerPrefs.GetInt(m_signCurrentChip, -1);
+		if (chipType < 0)
 		{
-			num = 1;
-			PlayerPrefs.SetInt(m_signCurrentChip, num);
+			chipType = (int)GameDeclare.EHeadChipType.e_pandaChip;
+			PlayerPrefs.SetInt(m_signCurrentChip, chipType);
 		}
-		return (GameDeclare.EHeadChipType)num;
+		return (GameDeclare.EHeadChipType)chipType;
 	}
 
 	/// <summary>
