@@ -94,9 +94,9 @@ public static class GameTools
 	/// </summary>
 	public static Vector2 PositionScreenSpaceToUguiSpace(Vector2 screenPoint, Vector2 uguiSize)
 	{
-		float num = Screen.width;
-		float num2 = Screen.height;
-		Vector2 vector = new Vector2(screenPoint.x / num - 0.5f, screenPoint.y / num2 - 0.5f);
-		return new Vector2(vector.x * uguiSize.x, vector.y * uguiSize.y);
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
+		Vector2 centredPoint = new Vector2(screenPoint.x / screenWidth - 0.5f, screenPoint.y / screenHeight - 0.5f);
+		return new Vector2(centredPoint.x * uguiSize.x, centredPoint.y * uguiSize.y);
 	}
 }
