@@ -15,7 +15,7 @@ public class CECoolShow : MonoBehaviour
 	{
 		m_showImg.sprite = sprite;
 		m_showImg.SetNativeSize();
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		m_animator.Play("Cool");
 		AudioMng.Instance.playClipOnceEffect(sound);
 	}

@@ -44,16 +44,16 @@ public class MatchMng : MonoBehaviour
 	{
 		if (!getIsSame(segMs))
 		{
-			GameObject gameObject = new GameObject("MatchObj");
-			gameObject.transform.SetParent(base.transform);
-			MatchObj obj = gameObject.AddComponent<MatchObj>();
+			GameObject matchGo = new GameObject("MatchObj");
+			matchGo.transform.SetParent(transform);
+			MatchObj obj = matchGo.AddComponent<MatchObj>();
 			obj.initMatch(segMs, matchFunc);
 			m_matchObjList.Add(obj);
 			// A new group during a live combo stops the combo window, so the count can only reset
 			// after the next clear restarts the window.
 			if (m_currentCECount > 0)
 			{
-				toggleCETimer(state: false);
+				toggleCETimer(false);
 			}
 		}
 	}
@@ -177,7 +177,7 @@ public class MatchMng : MonoBehaviour
 		}
 		// Each clear restarts the combo window, so clears that follow within m_ceWaitTime keep
 		// adding to the count.
-		toggleCETimer(state: true);
+		toggleCETimer(true);
 	}
 
 	private void Update()

@@ -16,7 +16,7 @@ public class MatchObj : MonoBehaviour
 
 	private Action<MatchObj> m_onMatchAct;
 
-	private float tempMatchTimer;
+	private float m_tempMatchTimer;
 
 	/// <summary>
 	/// The list is kept by reference, not copied, so later changes by the caller show up here.
@@ -27,7 +27,7 @@ public class MatchObj : MonoBehaviour
 		{
 			m_onMatchAct = action;
 		}
-		tempMatchTimer = (m_matchTime = AllCfgGen.Instance.m_eliminateCfg.m_eWaitTime);
+		m_tempMatchTimer = m_matchTime = AllCfgGen.Instance.m_eliminateCfg.m_eWaitTime;
 		m_isStartMatch = true;
 		m_segMList = ids;
 		startMatchEffect();
@@ -43,7 +43,7 @@ public class MatchObj : MonoBehaviour
 
 	public void matchImmediately()
 	{
-		tempMatchTimer = 0f;
+		m_tempMatchTimer = 0f;
 	}
 
 	private void matchFunc()
@@ -61,7 +61,7 @@ public class MatchObj : MonoBehaviour
 		{
 			m_onMatchAct(this);
 		}
-		UnityEngine.Object.Destroy(base.gameObject);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public List<SnakeSegmentII> getSegMList()
@@ -80,9 +80,9 @@ public class MatchObj : MonoBehaviour
 		{
 			segM.endXiaoChuEffect();
 		}
-		foreach (SnakeSegmentII segM2 in m_segMList)
+		foreach (SnakeSegmentII segM in m_segMList)
 		{
-			segM2.startXiaoChuEffect();
+			segM.startXiaoChuEffect();
 		}
 	}
 
@@ -102,9 +102,9 @@ public class MatchObj : MonoBehaviour
 		}
 		if (m_isStartMatch)
 		{
-			if (tempMatchTimer > 0f)
+			if (m_tempMatchTimer > 0f)
 			{
-				tempMatchTimer -= Time.deltaTime;
+				m_tempMatchTimer -= Time.deltaTime;
 				return;
 			}
 			// Runs once; the flag is cleared after the callback, and Destroy only takes effect at

@@ -16,18 +16,18 @@ public class SplashTest : MonoBehaviour
 
 	public void startSp()
 	{
-		for (int i = 0; i < base.transform.childCount; i++)
+		for (int i = 0; i < transform.childCount; i++)
 		{
-			Transform child = base.transform.GetChild(i);
+			Transform child = transform.GetChild(i);
 			child.gameObject.GetComponent<GameGrid>().startSplash();
 		}
 	}
 
 	public void stopSp()
 	{
-		for (int i = 0; i < base.transform.childCount; i++)
+		for (int i = 0; i < transform.childCount; i++)
 		{
-			Transform child = base.transform.GetChild(i);
+			Transform child = transform.GetChild(i);
 			child.gameObject.GetComponent<GameGrid>().stopSplash();
 		}
 	}
