@@ -115,14 +115,14 @@ public class SignReword : MonoBehaviour
             List<int> coinCount = new List<int>() { 5, 10, 15, 20 };
             // Random.Range with ints excludes the upper bound, so each of 5, 10, 15 and 20 has a
             // 1-in-4 chance.
-            int index = coinCount[Random.Range(0, coinCount.Count)];
-            string str = "+" + index.ToString();
+            int randomCount = coinCount[Random.Range(0, coinCount.Count)];
+            string str = "+" + randomCount.ToString();
             List<string> desc = new List<string>() { str, str };
             data.m_desc = desc;
             data.m_type = GameDeclare.ESignRewordType.e_coinCount;
             data.m_dayCount = m_dayCount;
             data.m_icon = SignUIPanel.Instance.m_coinSprite;
-            data.m_rewardCount = index;
+            data.m_rewardCount = randomCount;
             return data;
         }
     }
@@ -137,10 +137,10 @@ public class SignReword : MonoBehaviour
         else
         {
             SignRewordData data = new SignRewordData();
-            List<int> chipIndex = new List<int>() { 1, 2, 3 };
+            List<int> chipCount = new List<int>() { 1, 2, 3 };
             // Gives 1, 2 or 3 chips, each equally likely.
-            int index = chipIndex[Random.Range(0, chipIndex.Count)];
-            string str = "+" + index.ToString();
+            int randomCount = chipCount[Random.Range(0, chipCount.Count)];
+            string str = "+" + randomCount.ToString();
             List<string> desc = new List<string>() { str, str };
             data.m_desc = desc;
             data.m_type = GameDeclare.ESignRewordType.e_headChip;
@@ -148,7 +148,7 @@ public class SignReword : MonoBehaviour
             // The sprite list is offset by one from the enum value. Example: value 1 uses
             // m_headChipList[0].
             data.m_icon = SignUIPanel.Instance.m_headChipList[(int)chipType - 1];
-            data.m_rewardCount = index;
+            data.m_rewardCount = randomCount;
             return data;
         }
     }

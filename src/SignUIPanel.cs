@@ -67,8 +67,8 @@ public class SignUIPanel : MonoBehaviour
             System.TimeSpan t = now - last;
             // The cast truncates, so any gap under 24 hours counts as 0 whatever the calendar
             // date. Example: 23:00 to 08:00 the next day is 9 hours, which gives 0.
-            int i = (int)t.TotalDays;
-            if (i == 0)
+            int days = (int)t.TotalDays;
+            if (days == 0)
             {
                 gameObject.SetActive(false);
                 return;
@@ -88,16 +88,16 @@ public class SignUIPanel : MonoBehaviour
             System.DateTime last = System.Convert.ToDateTime(signLastTimeStr);
             System.DateTime now = System.DateTime.Now;
             System.TimeSpan t = now - last;
-            int i = (int)t.TotalDays;
+            int days = (int)t.TotalDays;
             // A gap under a full day hides the panel. From 24 to under 48 hours the streak
             // continues, and anything longer resets it.
-            if (i == 0)
+            if (days == 0)
             {
                 gameObject.SetActive(false);
                 return;
             }
             //间隔天数为1
-            if (i == 1)
+            if (days == 1)
             {
                 // The saved streak is used as the slot index and must stay below
                 // m_signItems.Count.
