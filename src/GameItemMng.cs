@@ -632,8 +632,8 @@ public class GameItemMng : MonoBehaviour {
             centerPos = centerPos + Vector3.back * 0.5f;
 
             // If the drawn slot is unfilled, no switch case matches and no pickup is made.
-            int temp = UnityEngine.Random.Range(0, m_otherItemTypePoolList.Count);
-            GameDeclare.EItemType itemType = m_otherItemTypePoolList[temp]; ;
+            int poolIndex = UnityEngine.Random.Range(0, m_otherItemTypePoolList.Count);
+            GameDeclare.EItemType itemType = m_otherItemTypePoolList[poolIndex];
             // e_block in the item pool is logged and nothing is spawned.
             if (itemType == GameDeclare.EItemType.e_block)
             {
@@ -703,15 +703,15 @@ public class GameItemMng : MonoBehaviour {
 
         GameDeclare.EGridType gridType = startGrid.getGridType();
         GameGrid currGrid = startGrid;
-        int width2 = width;
-        List<GameGrid> gridList1 = new List<GameGrid>();
+        int remainWidth = width;
+        List<GameGrid> bottomRowList = new List<GameGrid>();
         // Walks right until it has width road grids. It stops at a non-road grid or at the map
         // edge.
-        while (gridType == GameDeclare.EGridType.e_None && currGrid != null && width2 > 0)
+        while (gridType == GameDeclare.EGridType.e_None && currGrid != null && remainWidth > 0)
         {
-            gridList1.Add(currGrid);
+            bottomRowList.Add(currGrid);
             resGridList.Add(currGrid);
-            width2--;
+            remainWidth--;
             currGrid = currGrid.getRoundGrid(GameDeclare.EGridRound.e_right);
             if (currGrid != null)
             {
@@ -720,28 +720,27 @@ public class GameItemMng : MonoBehaviour {
         }
 
         // A short bottom row means the square runs off the map or into a non-road grid.
-        if (gridList1.Count < width)
+        if (bottomRowList.Count < width)
         {
             return false;
         }
 
-        List<GameGrid> testList2 = new List<GameGrid>();
-        foreach (var element in gridList1)
+        List<GameGrid> upperGridList = new List<GameGrid>();
+        foreach (GameGrid bottomGrid in bottomRowList)
         {
-            GameGrid currGrid2 = element;
-            int width3 = width;
-            gridType = currGrid2.getGridType();
-            currGrid = currGrid2;
+            int remainHeight = width;
+            gridType = bottomGrid.getGridType();
+            currGrid = bottomGrid;
             // From each grid in the bottom row, this walks up width grids. The bottom grid itself
             // is not counted again.
-            while (gridType == GameDeclare.EGridType.e_None && currGrid != null && width3 > 0)
+            while (gridType == GameDeclare.EGridType.e_None && currGrid != null && remainHeight > 0)
             {
-                if (currGrid != currGrid2)
+                if (currGrid != bottomGrid)
                 {
-                    testList2.Add(currGrid);
+                    upperGridList.Add(currGrid);
                     resGridList.Add(currGrid);
                 }
-                width3--;
+                remainHeight--;
                 currGrid = currGrid.getRoundGrid(GameDeclare.EGridRound.e_up);
                 if (currGrid != null)
                 {
@@ -752,7 +751,7 @@ public class GameItemMng : MonoBehaviour {
         
         // Besides the bottom row, the square needs width*width - width grids. For width 3, that is
         // 6 grids above the 3 in the row.
-        if (testList2.Count < width * width - width)
+        if (upperGridList.Count < width * width - width)
         {
             return false;
         }

@@ -36,7 +36,7 @@ public class MyCustomAnalyticsEvent : MonoBehaviour
 		parameters["world_y"] = location.y;
 		parameters["world_z"] = location.z;
 		// Returns true only when Analytics reports Ok.
-		if (Analytics.CustomEvent("my_custom_event", parameters) == AnalyticsResult.Ok)
+		if (Analytics.CustomEvent(Name, parameters) == AnalyticsResult.Ok)
 		{
 			return true;
 		}
