@@ -811,7 +811,7 @@ public class GameItemMng : MonoBehaviour {
 
             int nextGradeInt = (int)m_testBlockGrade;
             nextGradeInt <<= 1;
-            if (nextGradeInt > 128)
+            if (nextGradeInt > (int)GameDeclare.EBlockGrade.e_L128)
             {
                 nextGradeInt = 1;
             }

@@ -396,7 +396,7 @@ public class Snake : MonoBehaviour
         var tempType = m_snakeValueList[ids[0]];
         // The shift doubles the enum's number, and anything above 2048 is capped at e_L2048.
         tempType = (GameDeclare.EGridType)((int)tempType << 0x01);
-        if ((int)tempType > 2048)
+        if (tempType > GameDeclare.EGridType.e_L2048)
             tempType = GameDeclare.EGridType.e_L2048;
 
         // This score also becomes the merged value. With m_eliminateCount 3, four L4 give 8 * 1 *

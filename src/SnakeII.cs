@@ -539,7 +539,7 @@ public class SnakeII : MonoBehaviour
 
         // Anything at or past 2048 is clamped to 2048 and arms the bomb timer, which later calls
         // specialBodyBomb.
-        if ((int)vv >= (int)EGridType.e_L2048)
+        if (vv >= EGridType.e_L2048)
         {
             vv = EGridType.e_L2048;
             MatchMng.Instance.start2048BombTimer();
@@ -650,7 +650,7 @@ public class SnakeII : MonoBehaviour
             PlayGameUI.Instance.showCool(coolNum);
         }
 
-        if ((int)vv >= (int)EGridType.e_L2048)
+        if (vv >= EGridType.e_L2048)
         {
             vv = EGridType.e_L2048;
             MatchMng.Instance.start2048BombTimer();

@@ -418,7 +418,7 @@ public class SnakeIII : MonoBehaviour
                             GameDeclare.EGridType headValue = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
                             // Values above 128 are capped to e_L128 before the cast to a block
                             // grade, which keeps the numeric value.
-                            if ((int)headValue > 128)
+                            if (headValue > GameDeclare.EGridType.e_L128)
                             {
                                 headValue = GameDeclare.EGridType.e_L128;
                             }
@@ -475,7 +475,7 @@ public class SnakeIII : MonoBehaviour
         }
         if (m_snakeValueList.Count > AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex)
         {
-            if ((int)m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex] < (int)type)
+            if (m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex] < type)
             {
                 return false;
             }
@@ -576,7 +576,7 @@ public class SnakeIII : MonoBehaviour
         }
         // The value is capped at e_L2048, which starts the bomb timer. The score computed above is
         // not capped.
-        if ((int)newType >= 2048)
+        if (newType >= GameDeclare.EGridType.e_L2048)
         {
             newType = GameDeclare.EGridType.e_L2048;
             MatchMng.Instance.start2048BombTimer();
