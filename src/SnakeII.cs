@@ -138,11 +138,11 @@ public class SnakeII : MonoBehaviour
             return;
         }
 
-        EGridType vv = m_snakeValueList[m_snakeValueList.Count - 1];
+        EGridType lastBody = m_snakeValueList[m_snakeValueList.Count - 1];
         // Rotates the last body value to the front of the body. Inserting first grows the list by
         // one, so removing the new last entry drops the original tail value. Example with
         // bodyStartIndex 1: [Head, 4, 2, 1] becomes [Head, 1, 4, 2].
-        m_snakeValueList.Insert(AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex, vv);
+        m_snakeValueList.Insert(AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex, lastBody);
         m_snakeValueList.RemoveAt(m_snakeValueList.Count - 1);
         refreshSnake();
         checkEliminate();
@@ -167,8 +167,8 @@ public class SnakeII : MonoBehaviour
         AudioMng.Instance.playClipOnceEffect(EAudioClip.e_ig_change);
         // Moves the front body value to the end. Example with bodyStartIndex 1: [Head, 4, 2, 1]
         // becomes [Head, 2, 1, 4].
-        EGridType vv = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
-        m_snakeValueList.Insert(m_snakeValueList.Count, vv);
+        EGridType firstBody = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
+        m_snakeValueList.Insert(m_snakeValueList.Count, firstBody);
         m_snakeValueList.RemoveAt(AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex);
         refreshSnake();
         checkEliminate();
@@ -274,8 +274,8 @@ public class SnakeII : MonoBehaviour
             // For vertical movement, the head's column is compared with the map's middle. Example
             // with m_wc 10: x = 3 gives -2, so it turns right, and x = 5 gives 0, so it turns
             // left.
-            int temp = grid.getIndexPos_x() - AllCfgGen.Instance.m_mapCfg.m_wc / 2;
-            if (temp < 0)
+            int count = grid.getIndexPos_x() - AllCfgGen.Instance.m_mapCfg.m_wc / 2;
+            if (count < 0)
             {
                 ret = ECtrlDir.e_right;
             }
@@ -287,8 +287,8 @@ public class SnakeII : MonoBehaviour
 
         else
         {
-            int temp = grid.getIndexPos_y() - AllCfgGen.Instance.m_mapCfg.m_hc / 2;
-            if (temp < 0)
+            int count = grid.getIndexPos_y() - AllCfgGen.Instance.m_mapCfg.m_hc / 2;
+            if (count < 0)
             {
                 ret = ECtrlDir.e_up;
             }
@@ -327,7 +327,7 @@ public class SnakeII : MonoBehaviour
         // Marks at most m_beforeHeadCount cells ahead of the head. Non-empty cells are skipped but
         // still counted. Example with a count of 3: cells 1, 2 and 3 are visited, then the loop
         // stops.
-        int temp = 1;
+        int count = 1;
         while (tempGrid != null)
         {
             if (tempGrid.getGridType() == EGridType.e_None)
@@ -336,8 +336,8 @@ public class SnakeII : MonoBehaviour
                 m_snakeBeforeGridList.Add(tempGrid);
             }
             tempGrid = tempGrid.getRoundGrid((EGridRound)m_dir);
-            temp++;
-            if (temp > AllCfgGen.Instance.m_snakeCfg.m_beforeHeadCount)
+            count++;
+            if (count > AllCfgGen.Instance.m_snakeCfg.m_beforeHeadCount)
             {
                 break;
             }
@@ -349,16 +349,16 @@ public class SnakeII : MonoBehaviour
     {
         // Each segment takes the grid its predecessor held and the head takes the new grid. The
         // grid freed by the old tail becomes empty. Requires a non-empty segment list.
-        GameGrid temp = null;
-        GameGrid align = grid;
+        GameGrid prevGrid = null;
+        GameGrid currentGrid = grid;
         for (int i = 0; i < m_snakeSegMList.Count; i++)
         {
-            temp = m_snakeSegMList[i].getCurrentGrid();
-            m_snakeSegMList[i].updateGrid(align);
-            align = temp;
+            prevGrid = m_snakeSegMList[i].getCurrentGrid();
+            m_snakeSegMList[i].updateGrid(currentGrid);
+            currentGrid = prevGrid;
         }
 
-        temp.setGridType(EGridType.e_None);
+        prevGrid.setGridType(EGridType.e_None);
     }
 
     private bool getItemFunc(GameGrid grid)
@@ -402,13 +402,13 @@ public class SnakeII : MonoBehaviour
                     updateSegMGrid(grid);
                     if (m_snakeValueList.Count > AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex)
                     {
-                        EGridType vv = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
+                        EGridType headValue = m_snakeValueList[AllCfgGen.Instance.m_snakeCfg.m_bodyStartIndex];
                         // Values above 128 are clamped before the integer cast to EBlockGrade.
-                        if (vv > EGridType.e_L128)
+                        if (headValue > EGridType.e_L128)
                         {
-                            vv = EGridType.e_L128;
+                            headValue = EGridType.e_L128;
                         }
-                        itemList[i].GetComponent<SameNum>().makeAllBlockSamGrade((EBlockGrade)vv);
+                        itemList[i].GetComponent<SameNum>().makeAllBlockSamGrade((EBlockGrade)headValue);
                     }
                     break;
                 default:
@@ -508,45 +508,45 @@ public class SnakeII : MonoBehaviour
             return;
         }
         // The score text is shown at the average centre of the merged cells.
-        Vector3 m_aPos = Vector3.zero;
+        Vector3 addScorePos = Vector3.zero;
         for (int i = 0; i < ids.Count; i++)
         {
             //先统计消除点的平均坐标位置，用于显示得分文字
-            m_aPos += m_snakeSegMList[ids[i]].getCurrentGrid().getCenterPos();
+            addScorePos += m_snakeSegMList[ids[i]].getCurrentGrid().getCenterPos();
         }
-        m_aPos /= ids.Count;
+        addScorePos /= ids.Count;
 
-        int temp = 0;
-        EGridType vv = m_snakeValueList[ids[0]];
+        int addScore = 0;
+        EGridType newType = m_snakeValueList[ids[0]];
         // The merged value is the run's value doubled; EGridType is compared and shifted as an
         // int, so its numbers must be the face values. Three 4s give 8, and the score is 8 times
         // the combo count.
-        vv = (EGridType)(((int)vv) << 1);
+        newType = (EGridType)(((int)newType) << 1);
         if (ids.Count > 3)
         {
             // Longer runs double once more per extra segment beyond m_eliminateCount, with no
             // combo multiplier. Example with m_eliminateCount 3: four 4s give 8 << 1 = 16, and the
             // score is 16.
-            temp = ((int)vv) << (ids.Count - AllCfgGen.Instance.m_eliminateCfg.m_eliminateCount);
-            vv = (EGridType)temp;
+            addScore = ((int)newType) << (ids.Count - AllCfgGen.Instance.m_eliminateCfg.m_eliminateCount);
+            newType = (EGridType)addScore;
         }
         else//指数性增加分数的预留位置
         {
             int coolNum = MatchMng.Instance.getCECount();
-            temp = (int)vv * coolNum;
+            addScore = (int)newType * coolNum;
             PlayGameUI.Instance.showCool(coolNum);
         }
 
         // Anything at or past 2048 is clamped to 2048 and arms the bomb timer, which later calls
         // specialBodyBomb.
-        if (vv >= EGridType.e_L2048)
+        if (newType >= EGridType.e_L2048)
         {
-            vv = EGridType.e_L2048;
+            newType = EGridType.e_L2048;
             MatchMng.Instance.start2048BombTimer();
         }
 
-        m_snakeValueList[ids[0]] = vv;
-        m_snakeSegMList[ids[0]].setSnakeValue(vv, ECtrlDir.e_none);
+        m_snakeValueList[ids[0]] = newType;
+        m_snakeSegMList[ids[0]].setSnakeValue(newType, ECtrlDir.e_none);
         PlayGameUI.Instance.creatEParticle(3, m_snakeSegMList[ids[0]].getCurrentGrid().transform.position);
 
         //消除身体节点
@@ -593,8 +593,8 @@ public class SnakeII : MonoBehaviour
 
 
         //显示得分
-        PlayGameUI.Instance.updateScroe(temp);
-        PlayGameUI.Instance.creatAddScoreObj(temp, m_aPos);
+        PlayGameUI.Instance.updateScroe(addScore);
+        PlayGameUI.Instance.creatAddScoreObj(addScore, addScorePos);
     }
     int getSegMPos(SnakeSegment segM)
     {
@@ -624,35 +624,35 @@ public class SnakeII : MonoBehaviour
             Debug.LogError("segMList.Count < 3");
             return;
         }
-        Vector3 m_aPos = Vector3.zero;
+        Vector3 addScorePos = Vector3.zero;
         for (int i = 0; i < segMList.Count; i++)
         {
             //先关闭特效
             segMList[i].endXiaoChuEffect();
             //先统计消除点的平均坐标位置，用于显示得分文字
-            m_aPos += segMList[i].getCurrentGrid().getCenterPos();
+            addScorePos += segMList[i].getCurrentGrid().getCenterPos();
         }
-        m_aPos /= segMList.Count;
+        addScorePos /= segMList.Count;
 
-        int temp = 0;
-        EGridType vv = segMList[0].getSegMType();
-        vv = (EGridType)(((int)vv) << 1);
+        int addScore = 0;
+        EGridType newType = segMList[0].getSegMType();
+        newType = (EGridType)(((int)newType) << 1);
         if (segMList.Count > 3)
         {
             // Same rule as the index-based overload. Four 4s with m_eliminateCount 3 give 16.
-            temp = ((int)vv) << (segMList.Count - AllCfgGen.Instance.m_eliminateCfg.m_eliminateCount);
-            vv = (EGridType)temp;
+            addScore = ((int)newType) << (segMList.Count - AllCfgGen.Instance.m_eliminateCfg.m_eliminateCount);
+            newType = (EGridType)addScore;
         }
         else//指数性增加分数的预留位置
         {
             int coolNum = MatchMng.Instance.getCECount();
-            temp = (int)vv * coolNum;
+            addScore = (int)newType * coolNum;
             PlayGameUI.Instance.showCool(coolNum);
         }
 
-        if (vv >= EGridType.e_L2048)
+        if (newType >= EGridType.e_L2048)
         {
-            vv = EGridType.e_L2048;
+            newType = EGridType.e_L2048;
             MatchMng.Instance.start2048BombTimer();
         }
 
@@ -665,8 +665,8 @@ public class SnakeII : MonoBehaviour
             return;
         }
 
-        m_snakeValueList[ids] = vv;
-        segMList[0].setSnakeValue(vv, ECtrlDir.e_none);
+        m_snakeValueList[ids] = newType;
+        segMList[0].setSnakeValue(newType, ECtrlDir.e_none);
         PlayGameUI.Instance.creatEParticle(3, segMList[0].getCurrentGrid().transform.position);
 
         //消除身体节点
@@ -708,8 +708,8 @@ public class SnakeII : MonoBehaviour
 
 
         //显示得分
-        PlayGameUI.Instance.updateScroe(temp);
-        PlayGameUI.Instance.creatAddScoreObj(temp, m_aPos);
+        PlayGameUI.Instance.updateScroe(addScore);
+        PlayGameUI.Instance.creatAddScoreObj(addScore, addScorePos);
     }
 
     private void specialBodyBomb()
@@ -830,15 +830,15 @@ public class SnakeII : MonoBehaviour
 
         for (int i = 0; i < m_snakeValueList.Count; i++)
         {
-            EGridType temp = m_snakeValueList[i];
-            if (temp != lastType)
+            EGridType value = m_snakeValueList[i];
+            if (value != lastType)
             {
                 if (elimList.Count > 0)
                 {
                     elimList.Clear();
                 }
                 elimList.Add(m_snakeSegMList[i]);
-                lastType = temp;
+                lastType = value;
             }
             else
             {
@@ -857,9 +857,9 @@ public class SnakeII : MonoBehaviour
 
     private SnakeSegment creatSegment(GameGrid grid, EGridType type)
     {
-        SnakeSegment temp = new SnakeSegment();
-        temp.initSnakeSegM(grid, type);
-        return temp;
+        SnakeSegment segM = new SnakeSegment();
+        segM.initSnakeSegM(grid, type);
+        return segM;
     }
 
     private void testSnake()
@@ -897,8 +897,8 @@ public class SnakeII : MonoBehaviour
 
         for (int i = 0; i < gridList.Count; i++)
         {
-            SnakeSegment temp = creatSegment(gridList[i], valueList[i]);
-            m_snakeSegMList.Add(temp);
+            SnakeSegment segM = creatSegment(gridList[i], valueList[i]);
+            m_snakeSegMList.Add(segM);
             m_snakeValueList.Add(valueList[i]);
 
         }
