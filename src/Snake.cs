@@ -235,14 +235,14 @@ public class Snake : MonoBehaviour
                     m_snakeBeforeGridList.Add(tempGrid);
                     tempGrid.setGridType(GameDeclare.EGridType.e_BeforeHead, GameDeclare.ECtrlDir.e_none);
                 }
-                var tempGrid2 = tempGrid.getRoundGrid((GameDeclare.EGridRound)m_dir);
-                if (tempGrid2 == null || tempGrid2.getGridType() == GameDeclare.EGridType.e_UseToItem)
+                var nextGrid = tempGrid.getRoundGrid((GameDeclare.EGridRound)m_dir);
+                if (nextGrid == null || nextGrid.getGridType() == GameDeclare.EGridType.e_UseToItem)
                 {
                     break;
                 }
                 else
                 {
-                    tempGrid = tempGrid2;
+                    tempGrid = nextGrid;
                 }
             }
         }
